@@ -78,15 +78,11 @@ namespace telbeFen
             
             WebRequest request = WebRequest.Create(builder.Uri);
 
-            string readResult = null;
-            
             // The response object itself is not disposed here, only the reader over its stream.
             using (StreamReader sr = new StreamReader(request.GetResponse().GetResponseStream()))
             {
-                readResult = sr.ReadToEnd();
+                return sr.ReadToEnd();
             }
-            
-            return readResult;
         }
 
         
