@@ -34,13 +34,13 @@ namespace telbeFen.Model
         [System.Obsolete("Method is deprecated since telbeFen 1.0.1, please use FromMultiResponseString instead.")]
         public static ResponseModel FromResponseString(string json)
         {
-            return (JsonConvert.DeserializeObject<ResponseModel>(json));
+            return JsonConvert.DeserializeObject<ResponseModel>(json);
         }
 
         public static IEnumerable<ResponseModel> FromMultiResponseString(string json)
         {
             // Expects a JSON array; a single object in the reply fails to deserialize.
-            return (JsonConvert.DeserializeObject<IEnumerable<ResponseModel>>(json));
+            return JsonConvert.DeserializeObject<IEnumerable<ResponseModel>>(json);
         }
     }
 }
